@@ -1,0 +1,93 @@
+// Stand-in for the Facebook SDK and the Graph API behind it, a sign-in service that can't be had
+// here: sign-in accepts what it is asked, the granted permissions are kept, me/photos keeps what is
+// posted. JSON parsing is handed on to System.Text.Json.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+
+namespace Facebook {
+
+	public delegate void InitDelegate();
+
+	public delegate void HideUnityDelegate(bool isGameShown);
+
+	public delegate void FacebookDelegate(FBResult result);
+
+	public enum HttpMethod { GET, POST }
+
+	public class FBResult {
+		public readonly string Text, Error;
+
+		public FBResult(string text, string error = null) {
+			Text = text;
+			Error = error;
+		}
+	}
+
+	public static class FB {
+		public static readonly List<string> granted = new List<string>();
+		/// <summary>What was posted to me/photos.</summary>
+		public static readonly List<WWWForm> photos = new List<WWWForm>();
+
+		public static bool IsLoggedIn => granted.Count > 0;
+
+		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse) {
+			onInitComplete();
+		}
+
+		/// <summary>Signs in at once, granting the comma-separated scope as if the user accepted.</summary>
+		public static void Login(string scope, FacebookDelegate callback) {
+			granted.AddRange(scope.Split(',').Except(granted).ToArray());
+			callback(new FBResult("{}"));
+		}
+
+		public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData) {
+			API(query, method, callback, (WWWForm)null);
+		}
+
+		public static void API(string query, HttpMethod method, FacebookDelegate callback, WWWForm formData) {
+			string request = method + " " + query.TrimStart('/');
+			if (request == "GET me/permissions")
+				callback(new FBResult(JsonSerializer.Serialize(new { data = granted.Select(p => new { permission = p, status = "granted" }) })));
+			else if (request != "POST me/photos")
+				callback(new FBResult(null, "Unsupported request: " + request));
+			else if (!granted.Contains("publish_actions"))
+				callback(new FBResult(null, "(#200) Requires extended permission: publish_actions"));
+			else {
+				photos.Add(formData);
+				callback(new FBResult("{\"id\":\"" + photos.Count + "\"}"));
+			}
+		}
+	}
+}
+
+namespace Facebook.MiniJSON {
+
+	public static class Json {
+		/// <summary>Gives Dictionary&lt;string, object&gt;, List&lt;object&gt;, string, long, double, bool or null.</summary>
+		public static object Deserialize(string json) {
+			using (JsonDocument document = JsonDocument.Parse(json))
+				return Convert(document.RootElement);
+		}
+
+		static object Convert(JsonElement element) {
+			switch (element.ValueKind) {
+			case JsonValueKind.Object:
+				return element.EnumerateObject().ToDictionary(p => p.Name, p => Convert(p.Value));
+			case JsonValueKind.Array:
+				return element.EnumerateArray().Select(Convert).ToList();
+			case JsonValueKind.String:
+				return element.GetString();
+			case JsonValueKind.Number:
+				return element.TryGetInt64(out long l) ? l : (object)element.GetDouble();
+			case JsonValueKind.True:
+				return true;
+			case JsonValueKind.False:
+				return false;
+			default:
+				return null;
+			}
+		}
+	}
+}
