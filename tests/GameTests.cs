@@ -41,12 +41,14 @@ public class GameTests : IDisposable {
 
 	static Transform Find(string name) => GameObject.Find(name).transform;
 
+	static bool Near(Vector3 a, Vector3 b) => (a - b).magnitude < 0.01f;
+
 	[Fact]
 	public void LoadingScreenFitsTheBackgroundAndLoadsTheDollScene() {
 		Run("wait 0.1");
-		Assert.Equal(new Vector3(7.22f, 11.55f, 1), Find("Background").localScale, (a, b) => (a - b).magnitude < 0.01f);
-		Assert.Equal(new Vector3(0, -5.50f, 9), Find("Messages").position, (a, b) => (a - b).magnitude < 0.01f);
-		Assert.Equal(new Vector3(2.53f, -4.45f, 9), Find("Obj").position, (a, b) => (a - b).magnitude < 0.01f);
+		Assert.Equal(new Vector3(7.22f, 11.55f, 1), Find("Background").localScale, Near);
+		Assert.Equal(new Vector3(0, -5.50f, 9), Find("Messages").position, Near);
+		Assert.Equal(new Vector3(2.53f, -4.45f, 9), Find("Obj").position, Near);
 		Assert.Equal("Dress up to become a prom queen!", GameObject.Find("Messages").GetComponent<TextMesh>().text);
 		Run("wait 2");
 		Assert.Null(GameObject.Find("Loading"));
@@ -57,7 +59,7 @@ public class GameTests : IDisposable {
 		Host.Boot(dataPath);
 		Screen.width = 480;
 		Run("wait 0.1");
-		Assert.Equal(new Vector3(5.77f, 9.24f, 1), Find("Background").localScale, (a, b) => (a - b).magnitude < 0.01f);
+		Assert.Equal(new Vector3(5.77f, 9.24f, 1), Find("Background").localScale, Near);
 	}
 
 	[Fact]
