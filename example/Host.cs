@@ -10,7 +10,6 @@ using UnityEngine;
 
 public static class Host {
 	const string Usage = "usage: wait S [FPS] | touch X Y [X Y] | up | pause | resume | send OBJECT METHOD [ARG...] | set CLASS.FIELD VALUE | show";
-	static Touch[] fingers = new Touch[0];
 
 	public static void Main(string[] args) {
 		Boot(args.Length > 0 ? args[0] : Directory.GetCurrentDirectory());
@@ -22,7 +21,6 @@ public static class Host {
 	/// <summary>A phone held upright; the game's files are kept in dataPath. Loads scene 0.</summary>
 	public static void Boot(string dataPath) {
 		Engine.Reset();
-		fingers = new Touch[0];
 		Screen.width = 640;
 		Screen.height = 960;
 		Application.persistentDataPath = Path.GetFullPath(dataPath);
@@ -69,6 +67,7 @@ public static class Host {
 	}
 
 	public static void Command(string line) {
+		Touch[] fingers = UnityEngine.Input.touches.Where(t => t.phase < TouchPhase.Ended).ToArray();
 		string[] a = Regex.Matches(line, "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
 		try {
 			switch (a.FirstOrDefault()) {
@@ -97,7 +96,6 @@ public static class Host {
 					fingers[i].deltaPosition = new Vector2();
 				}
 				Frame(fingers, 1 / 30f);
-				fingers = new Touch[0];
 				break;
 			case "pause":
 				Engine.Pause(true);
@@ -125,7 +123,6 @@ public static class Host {
 	}
 
 	static void Frame(Touch[] touches, float deltaTime) {
-		fingers = touches;
 		UnityEngine.Input.touches = touches;
 		Engine.Frame(deltaTime);
 	}
