@@ -34,7 +34,7 @@ public class FacebookManager : MonoBehaviour {
         DontDestroyOnLoad(gameObject);
         FB.Init(OnInitComplete, OnHideUnity, null);
 
-        // Read right after init is started, not in OnInitComplete.
+        // Read again in OnInitComplete: the login state is known only once init completes.
         if (FB.IsLoggedIn)
         {
             Ulogovan = true;
@@ -54,6 +54,7 @@ public class FacebookManager : MonoBehaviour {
 	private void OnInitComplete()
 	{
 		Debug.Log("FB.Init completed: Is user logged in? " + FB.IsLoggedIn);
+        Ulogovan = FB.IsLoggedIn;
         isInit = true;
 	}
 
@@ -163,13 +164,13 @@ public class FacebookManager : MonoBehaviour {
         else
         {
             Dictionary<string, object> dictionary = Json.Deserialize(result.Text) as Dictionary<string, object>;
-			Debug.Log("juju: "+  dictionary["paging"].ToString());
+			Debug.Log("juju: "+  (dictionary.ContainsKey("paging") ? dictionary["paging"].ToString() : ""));
 			object list;
 
 			list = dictionary["data"];
 			List<object> listFromLikes = new List<object>();
 			listFromLikes = (List<object>) list;
-			Debug.Log(listFromLikes[0].ToString() + " --> "+listFromLikes.Count);
+			if (listFromLikes.Count > 0) Debug.Log(listFromLikes[0].ToString() + " --> "+listFromLikes.Count);
 			for (int i = 0; i < listFromLikes.Count; i++) {
 				
 				Dictionary<string, object> abc = listFromLikes [i] as Dictionary<string, object>;
@@ -226,6 +227,7 @@ public class FacebookManager : MonoBehaviour {
 							{
 								isAlreadyCallGetPermisson = true;
 								FB.Login("publish_actions", LoginCallback);
+								return;
 							}
 							else
 							{

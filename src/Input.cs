@@ -55,8 +55,8 @@ public static bool simulateMouseWithTouches;
  /// </summary>
  public static void TurnOffUserInteraction(){
 
-	   last=EventSystem.current;
-	   if (last) EventSystem.current.enabled=false;
+	   if (!overRideNeeded) last=EventSystem.current;
+	   if (last) last.enabled=false;
 		  overRideNeeded=true;
  }
 

@@ -127,6 +127,8 @@ namespace UnityEngine {
 		/// <summary>The scene builders by index, registered by the host.</summary>
 		public static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
 		internal static readonly List<MonoBehaviour> starting = new List<MonoBehaviour>();
+		/// <summary>Run at the start of the next frame: the replies of services, which come later.</summary>
+		internal static readonly List<Action> later = new List<Action>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static int pendingLevel = -1;
 		static int frameCount;
@@ -137,6 +139,10 @@ namespace UnityEngine {
 			time += deltaTime;
 			Time.deltaTime = deltaTime;
 			Time.time = (float)time;
+			Action[] replies = later.ToArray();
+			later.Clear();
+			foreach (Action reply in replies)
+				reply();
 			MonoBehaviour[] added = starting.ToArray();
 			starting.Clear();
 			foreach (MonoBehaviour behaviour in added)
@@ -171,6 +177,7 @@ namespace UnityEngine {
 			foreach (GameObject o in objects.ToArray())
 				Destroy(o);
 			starting.Clear();
+			later.Clear();
 			coroutines.Clear();
 			scenes.Clear();
 			pendingLevel = -1;

@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK and the Graph API behind it, a sign-in service that can't be had
-// here: sign-in accepts what it is asked, the granted permissions are kept, me/photos keeps what is
-// posted. JSON parsing is handed on to System.Text.Json.
+// here: init and sign-in answer on the next frame, sign-in grants what it is asked but the declined
+// permissions, the grants are kept, me/photos keeps what is posted. JSON parsing is handed on to System.Text.Json.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
@@ -27,19 +27,29 @@ namespace Facebook {
 
 	public static class FB {
 		public static readonly List<string> granted = new List<string>();
+		/// <summary>What the user refuses in the sign-in dialog.</summary>
+		public static readonly List<string> declined = new List<string>();
+		static bool initialized;
 		/// <summary>What was posted to me/photos.</summary>
 		public static readonly List<WWWForm> photos = new List<WWWForm>();
 
-		public static bool IsLoggedIn => granted.Count > 0;
+		/// <summary>False until init completes; then whether something is granted.</summary>
+		public static bool IsLoggedIn => initialized && granted.Count > 0;
 
 		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse) {
-			onInitComplete();
+			initialized = false;
+			Engine.later.Add(() => {
+				initialized = true;
+				onInitComplete();
+			});
 		}
 
-		/// <summary>Signs in at once, granting the comma-separated scope as if the user accepted.</summary>
+		/// <summary>Grants the comma-separated scope but the declined permissions, on the next frame.</summary>
 		public static void Login(string scope, FacebookDelegate callback) {
-			granted.AddRange(scope.Split(',').Except(granted).ToArray());
-			callback(new FBResult("{}"));
+			Engine.later.Add(() => {
+				granted.AddRange(scope.Split(',').Except(granted).Except(declined).ToArray());
+				callback(new FBResult("{}"));
+			});
 		}
 
 		public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData) {
@@ -49,7 +59,8 @@ namespace Facebook {
 		public static void API(string query, HttpMethod method, FacebookDelegate callback, WWWForm formData) {
 			string request = method + " " + query.TrimStart('/');
 			if (request == "GET me/permissions")
-				callback(new FBResult(JsonSerializer.Serialize(new { data = granted.Select(p => new { permission = p, status = "granted" }) })));
+				callback(new FBResult(JsonSerializer.Serialize(new { data = granted.Select(p => new { permission = p, status = "granted" })
+					.Concat(declined.Select(p => new { permission = p, status = "declined" })) })));
 			else if (request != "POST me/photos")
 				callback(new FBResult(null, "Unsupported request: " + request));
 			else if (!granted.Contains("publish_actions"))

@@ -18,6 +18,7 @@ public class GameTests : IDisposable {
 	public GameTests() {
 		FB.granted.Clear();
 		FB.photos.Clear();
+		FB.declined.Clear();
 		Host.Boot(dataPath);
 	}
 
@@ -121,6 +122,7 @@ public class GameTests : IDisposable {
 		EventSystem.current = events;
 		Input.TurnOffUserInteraction();
 		EventSystem.current = null;
+		Input.TurnOffUserInteraction();
 		Run("touch 320 480", "touch 350 480");
 		Assert.False(events.enabled);
 		Assert.Equal(0, Input.touchCount);
@@ -147,6 +149,7 @@ public class GameTests : IDisposable {
 		Assert.True(FB.IsLoggedIn);
 		Assert.Equal(2, output.Split("OpenURL: https://www.facebook.com/YOUR_PAGE_ID").Length - 1);
 		Host.Boot(dataPath);
+		Run("wait 0.1");
 		Assert.True(FacebookManager.Ulogovan);
 	}
 
@@ -197,5 +200,12 @@ public class GameTests : IDisposable {
 		Run("send FacebookManager SharePost \"No such look\" look2", "wait 0.1");
 		Assert.Single(FB.photos);
 		Assert.False(FacebookManager.sharing);
+
+		// Refused, publish_actions is asked for once and nothing is posted.
+		FB.declined.Add("publish_actions");
+		FB.granted.Remove("publish_actions");
+		output = Run("send FacebookManager SharePost \"My prom look\" look1", "wait 0.2");
+		Assert.Equal(2, output.Split("\"declined\"").Length - 1);
+		Assert.Single(FB.photos);
 	}
 }
