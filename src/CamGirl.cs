@@ -64,7 +64,7 @@ public class CamGirl : MonoBehaviour {
     private float minPinchSpeed = 0.001f;
     private float varianceInDistances = 9f;
     private float moveFactor = 0.07f;
-    private float moov = 0f;
+    private float moveY = 0f;
     private float pocetniUgao,trenutniUgao;
     void LateUpdate()
     {
@@ -190,7 +190,7 @@ public class CamGirl : MonoBehaviour {
                         Vector3 promena = new Vector3(krajX - pocX, krajY - pocY, 0);
                         pocX = krajX;
                         pocY = krajY;
-                        moov = promena.y;
+                        moveY = promena.y;
 
                         doll.transform.parent.position = new Vector3(doll.transform.parent.position.x + promena.x, doll.transform.parent.position.y + promena.y, doll.transform.parent.position.z);
                         // Remembered so that the check on line 75 can tell whether the holder was

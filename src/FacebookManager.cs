@@ -173,9 +173,9 @@ public class FacebookManager : MonoBehaviour {
 			if (listFromLikes.Count > 0) Debug.Log(listFromLikes[0].ToString() + " --> "+listFromLikes.Count);
 			for (int i = 0; i < listFromLikes.Count; i++) {
 				
-				Dictionary<string, object> abc = listFromLikes [i] as Dictionary<string, object>;
-				Debug.Log("id " + i + ": " + abc ["id"] + ", target: "+IDstranice);
-				if (abc ["id"].ToString () == IDstranice) {
+				Dictionary<string, object> like = listFromLikes [i] as Dictionary<string, object>;
+				Debug.Log("id " + i + ": " + like ["id"] + ", target: "+IDstranice);
+				if (like ["id"].ToString () == IDstranice) {
 					Debug.Log("Uleteo gde treba");
 					lajkovao = true;
 					break;

@@ -29,7 +29,7 @@ public static bool simulateMouseWithTouches;
 
 	}
 
- static int c=0;
+ static int keyUpCount=0;
  void Update(){
 	   mousePosition=UnityEngine.Input.mousePosition;
 			 deviceOrientation =UnityEngine.Input.deviceOrientation;
@@ -81,12 +81,12 @@ public static bool simulateMouseWithTouches;
   /// </summary>
   public static bool GetKeyUp(KeyCode key){   
    if (!overRideNeeded) {
-    c=0;
+    keyUpCount=0;
    return UnityEngine.Input.GetKeyUp(key);
    }else {
-    if(UnityEngine.Input.GetKeyUp(key)) c++;
+    if(UnityEngine.Input.GetKeyUp(key)) keyUpCount++;
     // Exactly 5, so if releases go on counting past it the override is not lifted again.
-    if (c==5) TurnOnUserInteraction();
+    if (keyUpCount==5) TurnOnUserInteraction();
    return false;
   }
   }

@@ -7,7 +7,7 @@ public class Loading : MonoBehaviour {
 	public Transform messages;
 	public Transform obj;
 	string[] tekstovi;
-	AsyncOperation oooop;
+	AsyncOperation loadOperation;
 	string tekstPoruke;
 
 	// Use this for initialization
@@ -18,11 +18,11 @@ public class Loading : MonoBehaviour {
 		"Trying some new lipgloss.", "Wait until I do my nails.", "Be the princess in the new dress."
 		};
 		tekstPoruke = messages.GetComponent<TextMesh> ().text;
-				Vector3 screenPosition = new Vector3 (0, 0, 10);
-				Vector3 pozicija = Camera.main.ViewportToWorldPoint(screenPosition);
+				Vector3 viewportPosition = new Vector3 (0, 0, 10);
+				Vector3 pozicija = Camera.main.ViewportToWorldPoint(viewportPosition);
 
-				screenPosition.Set (1, 1, 10);
-				Vector3 pozic = Camera.main.ViewportToWorldPoint(screenPosition);
+				viewportPosition.Set (1, 1, 10);
+				Vector3 pozic = Camera.main.ViewportToWorldPoint(viewportPosition);
 
 				// 0.625 is the background's width-to-height ratio. On wider screens the width is
 				// shrunk to keep that ratio; on narrower ones the height is. For a 0.5 aspect,
