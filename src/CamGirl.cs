@@ -110,7 +110,6 @@ public class CamGirl : MonoBehaviour {
 
                         speedTouch0 = Input.GetTouch(0).deltaPosition.magnitude/Input.GetTouch(0).deltaTime;
                         speedTouch1 = Input.GetTouch(1).deltaPosition.magnitude/Input.GetTouch(1).deltaTime;
-                        float distIfPinchCommand = 0f;
                         
                              // This means touchDelta <= -1. The check on line 123 means touchDelta
                              // > 1, so changes in between are ignored as jitter.
@@ -119,13 +118,11 @@ public class CamGirl : MonoBehaviour {
                                 if (speedTouch0 > minPinchSpeed || speedTouch1 > minPinchSpeed)
                                 {
                                     
-                                    float maxSpeed = Mathf.Max(speedTouch0, speedTouch1);
                                     if (!neededDistance)
                                     {
 
                                         // Zoom is skipped while neededDistance is set by an active
                                         // two-finger drag.
-                                        distIfPinchCommand = Mathf.Clamp(thisCamera.transform.position.z, -25f, 20f);
                                         if (doll.transform.parent.position.y >= 12f)
                                             thisCamera.transform.position = Vector3.MoveTowards(thisCamera.transform.position, new Vector3(thisCamera.transform.position.x, thisCamera.transform.position.y, thisCamera.transform.position.z + 10f), -tempo * 2f);
                                         else
@@ -140,11 +137,9 @@ public class CamGirl : MonoBehaviour {
 
                                  if (speedTouch0 > minPinchSpeed || speedTouch1 > minPinchSpeed)
                                  {
-                                     float maxSpeed = Mathf.Max(speedTouch0, speedTouch1);
                                      if (!neededDistance)
                                      {
 
-                                         distIfPinchCommand = Mathf.Clamp(thisCamera.transform.position.z, -25f, 20f);
                                          if (trenutniUgao > 2f)
                                              thisCamera.transform.position = Vector3.MoveTowards(thisCamera.transform.position, new Vector3(thisCamera.transform.position.x, thisCamera.transform.position.y, thisCamera.transform.position.z + 10f), -tempo * 2f);
                                          else

@@ -165,11 +165,7 @@ public class FacebookManager : MonoBehaviour {
         {
             Dictionary<string, object> dictionary = Json.Deserialize(result.Text) as Dictionary<string, object>;
 			Debug.Log("juju: "+  (dictionary.ContainsKey("paging") ? dictionary["paging"].ToString() : ""));
-			object list;
-
-			list = dictionary["data"];
-			List<object> listFromLikes = new List<object>();
-			listFromLikes = (List<object>) list;
+			List<object> listFromLikes = (List<object>) dictionary["data"];
 			if (listFromLikes.Count > 0) Debug.Log(listFromLikes[0].ToString() + " --> "+listFromLikes.Count);
 			for (int i = 0; i < listFromLikes.Count; i++) {
 				

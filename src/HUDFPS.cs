@@ -10,7 +10,7 @@ public class HUDFPS : MonoBehaviour {
 	void Start()
 	{
 		timeleft = updateInterval;
-		transform.GetComponent<GUIText>().fontSize = (int)(Screen.height / 20);
+		transform.GetComponent<GUIText>().fontSize = Screen.height / 20;
 	}
 
 	void Update()
