@@ -111,7 +111,7 @@ public class CamGirl : MonoBehaviour {
                         speedTouch0 = Input.GetTouch(0).deltaPosition.magnitude/Input.GetTouch(0).deltaTime;
                         speedTouch1 = Input.GetTouch(1).deltaPosition.magnitude/Input.GetTouch(1).deltaTime;
                         
-                             // This means touchDelta <= -1. The check on line 123 means touchDelta
+                             // This means touchDelta <= -1. The spread check below means touchDelta
                              // > 1, so changes in between are ignored as jitter.
                              if (touchDelta - varianceInDistances <= -10f)
                             {
@@ -188,8 +188,8 @@ public class CamGirl : MonoBehaviour {
                         moveY = promena.y;
 
                         doll.transform.parent.position = new Vector3(doll.transform.parent.position.x + promena.x, doll.transform.parent.position.y + promena.y, doll.transform.parent.position.z);
-                        // Remembered so that the check on line 75 can tell whether the holder was
-                        // moved elsewhere.
+                        // Remembered so that the check at the top of the two-finger branch can tell
+                        // whether the holder was moved elsewhere.
                         previousPosition = doll.transform.parent.position;
                         // At y >= 0 the camera follows the holder in y and pitches by y degrees,
                         // so y 5 gives 5°. Below 0 the camera is reset to y 0 with no rotation.
